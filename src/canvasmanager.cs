@@ -53,6 +53,7 @@ public class canvasmanager : MonoBehaviour
         }
         failPanel.SetActive(false);
         // GetInt defaults to 0, so music stays off until the button has turned it on once.
+        isMusic = PlayerPrefs.GetInt("Music") == 1;
         if (PlayerPrefs.GetInt("Music") != 1)
         {
             MusicOn.SetActive(false);
