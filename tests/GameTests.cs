@@ -114,11 +114,13 @@ public class GameTests
     public void PlayFliesTheCameraOverAndStartsTheRace()
     {
         Host.Start();
+        Run("hold", "wait 0.5");
+        Assert.Equal(0.0, Percent(Player));
         Run("play", "wait 0.1");
         Assert.True(Game.dontmove && !Game.gameStart);
         Run("wait 1.5");
         Assert.False(Object.FindObjectsOfType<CameraFollow>().Single().mainCamera);
-        Assert.True(Game.gameStart && !Game.dontmove && Canvas.uIPanel.activeSelf);
+        Assert.True(Game.gameStart && !Game.dontmove && Canvas.uIPanel.activeSelf && Percent(Player) > 0);
         Assert.StartsWith("uIPanel: distanceMeter\n", Host.Screen());
     }
 
@@ -176,6 +178,40 @@ public class GameTests
     }
 
     [Fact]
+    public void RunnersSwimJumpCrawlAndTakeTheLaser()
+    {
+        Host.Start();
+        Run("play", "wait 4.5");
+        enemyscript runner = Runners[0];
+        Assert.True(runner.sF.followSpeed == 5f && runner.sF.motion.offset.y == runner.startOffset);
+        Run("wait 2");
+        Assert.True(runner.sF.followSpeed == 10f && runner.sF.motion.offset.y == runner.orgOffset);
+
+        Run("JumpMethod " + runner.name, "wait 0.1");
+        Assert.True(runner.dontMove && runner.sF.enabled);
+        Assert.Equal(15f, runner.GetComponent<Rigidbody>().velocity.y);
+        Run("JumpExitMethod " + runner.name);
+        Assert.False(runner.sF.enabled);
+        Run("wait 0.1");
+        Assert.True(runner.sF.enabled);
+
+        // Crawling, a hazard ahead freezes the animator rather than idling it.
+        Run("CrawlMethodStart " + runner.name);
+        Object.FindObjectsOfType<glovesObs>().Single().enabled = false;
+        Transform glove = GameObject.Find("1").transform;
+        glove.position = runner.transform.position + runner.transform.forward * 2f;
+        Run("wait 0.1");
+        Animator animator = runner.transform.GetChild(0).GetComponent<Animator>();
+        Assert.False(animator.enabled || runner.sF.enabled);
+        glove.position = new Vector3(0f, 50f, 0f);
+        Run("wait 0.1");
+        Assert.True(animator.enabled && runner.sF.enabled && runner.sF.followSpeed == 4f);
+
+        Run("LaserMethod " + runner.name + " 1", "wait 2.05");
+        Assert.InRange(Percent(runner), 0.1, 0.11);
+    }
+
+    [Fact]
     public void StandingsFollowProgressAndTheCrownSitsOnTheLeader()
     {
         Host.Start();
@@ -201,13 +237,20 @@ public class GameTests
         Rigidbody body = last.GetComponent<Rigidbody>();
         Assert.True(!body.isKinematic && body.velocity.y > 0);
         Assert.Equal(1, gamemanager.killedno);
-        Assert.All(Runners, r => Assert.False(r.sF.enabled));
+        Assert.All(Runners, r => Assert.True(!r.sF.enabled && r.transform.GetChild(0).GetComponent<Animator>().GetBool("loose")));
     }
 
     [Fact]
     public void RoundEndsWithTheFailPanelWhenThePlayerIsNotHome()
     {
         Host.Start();
+        // Only the runners of playerList are counted.
+        Object.FindObjectsOfType<glovesObs>().Single().enabled = false;
+        Transform glove = GameObject.Find("1").transform;
+        glove.position = GameObject.Find("finish").transform.position;
+        Run("wait 0.1");
+        Assert.Equal(0, Game.winPos);
+        glove.position = new Vector3(0f, 50f, 0f);
         Run("play", "wait 13");
         Assert.True(Canvas.failPanel.activeSelf);
         Assert.Equal(0, gamemanager.killedno);
