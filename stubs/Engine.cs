@@ -55,14 +55,14 @@ namespace UnityEngine
                     b.Call("Awake");
                 }
             foreach (MonoBehaviour b in Behaviours())
-                if (Live(b) && !b.started)
+                if (Active(b) && b.awoken && !b.started)
                 {
                     b.started = true;
                     b.Call("Start");
                 }
             Physics.Step();
             foreach (MonoBehaviour b in Behaviours())
-                if (Live(b))
+                if (Active(b) && b.started)
                     b.Call("Update");
             foreach (Pending p in pending.Where(p => p.due <= Time.time).ToList())
             {
@@ -75,12 +75,12 @@ namespace UnityEngine
                     Resume(p.owner, p.routine);
             }
             foreach (MonoBehaviour b in Behaviours())
-                if (Live(b))
+                if (Active(b) && b.started)
                     b.Call("LateUpdate");
         }
 
         static List<MonoBehaviour> Behaviours() => GameObject.all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-        static bool Live(MonoBehaviour b) => b && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
+        static bool Active(MonoBehaviour b) => b && b.enabled && b.gameObject.activeInHierarchy;
     }
 
     public class Collider : Component
