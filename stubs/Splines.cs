@@ -50,11 +50,13 @@ namespace Dreamteck.Splines
 
         void Update() => SetPercent(Math.Min(1.0, percent + followSpeed * Time.deltaTime / spline.length), true);
 
-        // With the offset, x is to the right of the line and y is up.
+        // The offset's x is to the right of the line's direction d, and its y is up.
+        Vector3 Offset(Vector3 d) => new Vector3(d.z, 0f, -d.x).normalized * motion.offset.x + Vector3.up * motion.offset.y;
+
         public Vector3 EvaluatePosition(double percent, bool withOffset)
         {
             Vector3 point = spline.Evaluate(percent, out Vector3 d);
-            return withOffset ? point + new Vector3(d.z, 0f, -d.x).normalized * motion.offset.x + Vector3.up * motion.offset.y : point;
+            return withOffset ? point + Offset(d) : point;
         }
 
         public void SetPercent(double percent, bool place)
@@ -62,8 +64,8 @@ namespace Dreamteck.Splines
             this.percent = percent;
             if (!place)
                 return;
-            transform.position = EvaluatePosition(percent, true);
-            spline.Evaluate(percent, out Vector3 d);
+            Vector3 point = spline.Evaluate(percent, out Vector3 d);
+            transform.position = point + Offset(d);
             if (motion.applyRotationY)
                 transform.rotation = Quaternion.Euler(0f, MathF.Atan2(d.x, d.z) * 180f / MathF.PI, 0f);
         }
