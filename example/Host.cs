@@ -179,7 +179,7 @@ public static class Host
         fans.AddComponent<crowd>();
         for (int i = 0; i < 3; i++)
             Make("fan", fans.transform, z: i);
-        Make("stone", x: -8f, y: 5f, z: 40f).AddComponent<DropStones>().valueY = 1f;
+        Make("stone", Make("stones", z: 40f).transform, x: -8f, y: 5f).AddComponent<DropStones>().valueY = 1f;
         Box(Make("water", z: 33f, tag: "swim"), 10f, 2f, 4f, true);
         Box(Make("shore", z: 40f, tag: "run"), 10f, 2f, 1f, true);
 
@@ -191,7 +191,7 @@ public static class Host
         follow.lastPos = Make("lastPos", y: 3f, z: 104f).transform;
         follow.lastPos.rotation = Quaternion.Euler(10f, 180f, 0f);
         gameCamera.SetActive(false);
-        CameraFollow menuCamera = Make("Main Camera", y: 8f, z: -12f).AddComponent<CameraFollow>();
+        CameraFollow menuCamera = Make("Main Camera", Make("camera rig", x: 4f).transform, x: -4f, y: 8f, z: -12f).AddComponent<CameraFollow>();
         menuCamera.mainCamera = true;
         menuCamera.Player = player.transform;
         menuCamera.nextCamera = gameCamera.transform;

@@ -48,7 +48,7 @@ public class CameraFollow : MonoBehaviour
                     transform.position = Vector3.Slerp(transform.position, nextCamera.position, cameraMoveSpeed);
                     transform.rotation = Quaternion.Slerp(transform.rotation, nextCamera.rotation, cameraMoveSpeed);
 
-                    float distance = Vector3.Distance(transform.localPosition, nextCamera.position);
+                    float distance = Vector3.Distance(transform.position, nextCamera.position);
                     if (distance < 0.1f)
                     {
                         // Handover activates nextCamera and disables this one. Only the camera

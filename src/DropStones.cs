@@ -24,7 +24,7 @@ public class DropStones : MonoBehaviour
         if(down)
         {
             transform.localPosition = Vector3.MoveTowards(transform.localPosition, newPos, speed * Time.deltaTime);
-            if(Vector3.Distance(transform.position, newPos) < 0.1f)
+            if(Vector3.Distance(transform.localPosition, newPos) < 0.1f)
             {
                 down = false;
             }
@@ -32,7 +32,7 @@ public class DropStones : MonoBehaviour
         else
         {
             transform.localPosition = Vector3.MoveTowards(transform.localPosition, startPos, speed * 2 * Time.deltaTime);
-            if (Vector3.Distance(transform.position, startPos) < 0.1f)
+            if (Vector3.Distance(transform.localPosition, startPos) < 0.1f)
             {
 
                 GetComponent<DropStones>().enabled = false;

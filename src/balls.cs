@@ -36,7 +36,7 @@ public class balls : MonoBehaviour
         yield return new WaitForSeconds(1.0f);
         colls.isTrigger = false;
     }
-    IEnumerator StopBall()
+    IEnumerator StopBall(Rigidbody rb)
     {
         yield return new WaitForSeconds(0.5f);
         rb.isKinematic = false;
@@ -55,7 +55,7 @@ public class balls : MonoBehaviour
             {
                 rb = collision.transform.GetComponent<Rigidbody>();
                 rb.isKinematic = true;
-                StartCoroutine(StopBall());
+                StartCoroutine(StopBall(rb));
                 StartCoroutine(startFunc());
             }
         }

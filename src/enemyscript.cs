@@ -142,7 +142,7 @@ public class enemyscript : MonoBehaviour
                                 aiAnim.SetBool("run", true);
                             }
                             sF.enabled = true;
-                            if (!crawl || !ladder)
+                            if (!crawl && !ladder)
                             {
                                 smokeEffect.SetActive(true);
                             }
@@ -314,7 +314,9 @@ public class enemyscript : MonoBehaviour
     {
         smokeEffect.SetActive(false);
         // hit blocks OnTriggerEnter from starting a second respawn while this one is pending.
-        // respawn clears it.
+        // dontMove and wait hold the runner still. respawn clears all three.
+        dontMove = true;
+        wait = true;
         hit = true;
         aiAnim.SetBool("die", true);
         countname = other.gameObject.name;

@@ -159,9 +159,11 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
+        // Every enter of a step is found before any is sent, so a handler's change counts from the next step.
         internal static void Step()
         {
             List<BoxCollider> boxes = Boxes();
+            List<(BoxCollider a, BoxCollider b, bool trigger)> enters = new List<(BoxCollider, BoxCollider, bool)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
@@ -171,19 +173,22 @@ namespace UnityEngine
                         overlap &= a.min[k] < b.max[k] && b.min[k] < a.max[k];
                     if (!overlap)
                         contacts.Remove((a, b));
-                    else if (!contacts.Add((a, b)))
-                        continue;
-                    else if (a.isTrigger || b.isTrigger)
-                    {
-                        Send(a, "OnTriggerEnter", b);
-                        Send(b, "OnTriggerEnter", a);
-                    }
-                    else
-                    {
-                        Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
-                        Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
-                    }
+                    else if (contacts.Add((a, b)))
+                        enters.Add((a, b, a.isTrigger || b.isTrigger));
                 }
+            foreach ((BoxCollider a, BoxCollider b, bool trigger) in enters)
+            {
+                if (trigger)
+                {
+                    Send(a, "OnTriggerEnter", b);
+                    Send(b, "OnTriggerEnter", a);
+                }
+                else
+                {
+                    Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                    Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
+                }
+            }
         }
 
         static void Send(Component to, string message, object argument)

@@ -207,7 +207,10 @@ public class GameTests
         Run("wait 0.1");
         Assert.True(animator.enabled && runner.sF.enabled && runner.sF.followSpeed == 4f);
 
-        Run("LaserMethod " + runner.name + " 1", "wait 2.05");
+        // The laser holds the runner until the respawn, though nothing is ahead.
+        Run("LaserMethod " + runner.name + " 1", "wait 1");
+        Assert.False(runner.sF.enabled);
+        Run("wait 1.05");
         Assert.InRange(Percent(runner), 0.1, 0.11);
     }
 
@@ -305,14 +308,16 @@ public class GameTests
         Run("wait 1");
         Assert.Contains(fans.Cast<Transform>(), f => f.localPosition.y > 0f);
 
-        enemyscript runner = Runners[0];
-        GameObject.Find("ball").transform.position = runner.transform.position;
+        // The ball meets all three runners at once, and each is pinned and let go.
+        GameObject ball = GameObject.Find("ball");
+        ball.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 1f);
+        ball.transform.position = Runners[0].transform.position;
         GameObject.Find("ball 2").transform.position = Player.position;
         Run("wait 0.1");
-        Rigidbody body = runner.GetComponent<Rigidbody>();
-        Assert.True(body.isKinematic);
+        Rigidbody[] bodies = Runners.Select(r => r.GetComponent<Rigidbody>()).ToArray();
+        Assert.All(bodies, b => Assert.True(b.isKinematic));
         Run("wait 0.5");
-        Assert.True(!body.isKinematic && body.velocity.y == -150f);
+        Assert.All(bodies, b => Assert.True(!b.isKinematic && b.velocity.y == -150f));
         Run("wait 0.2");
         Assert.Equal(-0.2558731f, GameObject.Find("ball 2").transform.localPosition.y);
     }
