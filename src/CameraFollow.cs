@@ -22,8 +22,6 @@ public class CameraFollow : MonoBehaviour
 
     void Start()
     {
-        Vector3 pos = new Vector3(0.69f, 19.93f, -6.17f);
-        Quaternion rot = Quaternion.Euler(46.289f, 0f, 0f);
         // The offset is taken from the scene placement, so moving the camera in the editor sets
         // the framing.
         _cameraoffset = transform.position - Player.transform.position;
