@@ -10,7 +10,7 @@ public class balls : MonoBehaviour
 {
     Rigidbody rb;
     MeshRenderer rend;
-    Color randonColor;
+    Color randomColor;
     BoxCollider colls;
     public bool controller = true;
     Vector3 newPos;
@@ -23,8 +23,8 @@ public class balls : MonoBehaviour
         {
             StartCoroutine(startFunc());
             rend = transform.GetChild(0).GetComponent<MeshRenderer>();
-            randonColor = new Color(Random.value, Random.value, Random.value, 1.0f);
-            rend.material.color = randonColor;
+            randomColor = new Color(Random.value, Random.value, Random.value, 1.0f);
+            rend.material.color = randomColor;
         }
     }
     IEnumerator startFunc()
