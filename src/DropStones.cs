@@ -35,7 +35,7 @@ public class DropStones : MonoBehaviour
             if (Vector3.Distance(transform.localPosition, startPos) < 0.1f)
             {
 
-                GetComponent<DropStones>().enabled = false;
+                enabled = false;
 
             }
         }

@@ -94,7 +94,7 @@ public class canvasmanager : MonoBehaviour
         {
             // Resorted each frame by progress. Index 0 is the leader and gets the crown 2.7 units
             // overhead. The last index is last place.
-            sliders = sliders.OrderByDescending(i => i.GetComponent<SliderScript>().mainSlider.value).ToList();
+            sliders = sliders.OrderByDescending(i => i.mainSlider.value).ToList();
         }
         if (sliders[0].isPlayer)
         {
